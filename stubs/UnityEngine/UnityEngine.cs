@@ -76,7 +76,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public Renderer renderer => gameObject.renderer;
         public AudioSource audio => gameObject.audio;
-        public Collider collider => gameObject.collider;
 
         internal Component CopyFor(GameObject owner)
         {
