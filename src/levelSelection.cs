@@ -86,9 +86,8 @@ public string androidURl;
 
     void Update()
     {
-        // GetKey stays true while the button is held, so this raycasts on every frame of a press,
-        // not only on the first one.
-        if (Input.GetKey(KeyCode.Mouse0))
+        // GetKeyDown is true only on the frame a press starts, so a held button clicks once.
+        if (Input.GetKeyDown(KeyCode.Mouse0))
         {
             pcClick();
         }
@@ -96,9 +95,8 @@ public string androidURl;
 
     void a1()
     {
-		// Update calls pcClick on every frame the button is held, so several a1 calls can be
-		// queued; once lets only the first load run, and isBuyState blocks loading while the
-		// purchase prompt is open.
+		// Each click on a level queues an a1 call, so several can be queued; once lets only the
+		// first load run, and isBuyState blocks loading while the purchase prompt is open.
 		if(!once && !isBuyState)
 		{
 			

@@ -105,7 +105,8 @@ public class LevelSelectionTests
         Assert.All(selection.texts, g => Assert.Equal("locked", g.name));
         Click("locked");
         Assert.Equal(1, Prompts());
-        Click("lyes");
+        Click("lyes", 0.45f);
         Assert.Equal(selection.androidURl, Application.openedURL);
+        Assert.Equal(0, Prompts());
     }
 }

@@ -214,7 +214,10 @@ namespace UnityEngine
         public static Vector3 mousePosition;
         public static Touch[] touches = new Touch[0];
 
-        public static bool GetKey(KeyCode key) => key == KeyCode.Mouse0 && mouseHeld;
+        // True on the frame that the host's press starts.
+        internal static bool mouseDown;
+
+        public static bool GetKeyDown(KeyCode key) => key == KeyCode.Mouse0 && mouseDown;
     }
 
     public static class Screen
@@ -314,7 +317,7 @@ namespace UnityEngine
         // One frame: Start for new behaviours, Update, due Invokes, OnGUI; then game time moves on.
         public static void Frame(float seconds)
         {
-            GUI.click = Input.mouseHeld && !held;
+            GUI.click = Input.mouseDown = Input.mouseHeld && !held;
             held = Input.mouseHeld;
             var live = Behaviours();
             foreach (var b in live.Where(started.Add)) Send(b, "Start");
