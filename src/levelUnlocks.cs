@@ -8,7 +8,7 @@ public class levelUnlocks : MonoBehaviour {
 	public Texture  changeTexture;
 	
 	public string targetLevelName=string.Empty; 
-	private Texture originaLTexture;  
+	private Texture originalTexture;  
 
 	public int unlockValue=23;
 	
@@ -23,7 +23,7 @@ public class levelUnlocks : MonoBehaviour {
 	// progress is saved.
 	orginalName=gameObject.name;
 	changedName="locked";
-	originaLTexture= renderer.material.mainTexture;
+	originalTexture= renderer.material.mainTexture;
 	renderer.material.mainTexture= changeTexture;
 	gameObject.name=changedName;
 	// The saved progress string is split into lines; more lines than unlockValue unlocks the
@@ -36,7 +36,7 @@ public class levelUnlocks : MonoBehaviour {
 			if(array.Length>unlockValue)
 			{
 			gameObject.name=orginalName;
-			renderer.material.mainTexture= originaLTexture;
+			renderer.material.mainTexture= originalTexture;
 			}
        }
 		 height=2;
