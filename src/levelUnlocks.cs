@@ -31,7 +31,7 @@ public class levelUnlocks : MonoBehaviour {
 	string t = PlayerPrefs.GetString(targetLevelName);
         if ( t!= null)
         {
-         array= t.Split("\n"[0]);
+         array= t.Split('\n');
        Debug.Log("lenght us "+array.Length+"name is "+gameObject.name);
 			if(array.Length>unlockValue)
 			{
