@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 
 // Does the engine's part: builds the level selection scene and runs its frames.
@@ -71,7 +70,7 @@ public static class LevelScene
 
     public static void Print()
     {
-        foreach (var g in PlayerLoop.scene.Where(g => g.collider != null && g.activeInHierarchy))
+        foreach (var g in PlayerLoop.hittable)
             Console.WriteLine($"  '{g.name}' {g.renderer.material.mainTexture.name} at {g.transform.position.x:0} {g.transform.position.y:0}");
         foreach (var (name, rect) in GUI.drawn)
             Console.WriteLine($"  GUI {name} at {rect.x:0} {rect.y:0} size {rect.width:0} {rect.height:0}");

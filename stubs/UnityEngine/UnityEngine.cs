@@ -149,7 +149,7 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
         {
             hitInfo = default;
-            foreach (var g in PlayerLoop.scene.Where(g => g.collider != null && g.activeInHierarchy))
+            foreach (var g in PlayerLoop.hittable)
             {
                 float near = 0, far = distance;
                 for (int i = 0; i < 3; i++)
@@ -310,6 +310,8 @@ namespace UnityEngine
     public static class PlayerLoop
     {
         public static readonly List<GameObject> scene = new List<GameObject>();
+        // What a ray, and so a click, can hit.
+        public static IEnumerable<GameObject> hittable => scene.Where(g => g.collider != null && g.activeInHierarchy);
         internal static readonly List<(MonoBehaviour target, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
         static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
         static bool held;
